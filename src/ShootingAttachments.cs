@@ -23,7 +23,6 @@ public class ShootingAttachments : UnityEngine.MonoBehaviour
 		UnityEngine.GameObject.Find("RedDot").active = WhatAttachments.RedDot;
 		UnityEngine.GameObject.Find("Scope").active = WhatAttachments.Scope;
 		UnityEngine.GameObject.Find("SideRail").active = WhatAttachments.SideRail;
-		UnityEngine.GameObject.Find("SideRail").active = WhatAttachments.SideRail;
 		UnityEngine.GameObject.Find("Silencer").active = WhatAttachments.Silencer;
 	}
 
