@@ -374,6 +374,8 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 			}
 		}
 		ShootGUI.bTouchedFire = false;
+		ShootGUI.bMoveLeft = false;
+		ShootGUI.bMoveRight = false;
 		int index = 0;
 		int touchCount;
 		for (touchCount = UnityEngine.Input.touchCount; index < touchCount; index++)
@@ -384,6 +386,14 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 				if (this.FireButton.HitTest(UnityEngine.Input.GetTouch(index).position))
 				{
 					ShootGUI.bTouchedFire = true;
+				}
+				if (this.MoveLeft.HitTest(UnityEngine.Input.GetTouch(index).position))
+				{
+					ShootGUI.bMoveLeft = true;
+				}
+				if (this.MoveRight.HitTest(UnityEngine.Input.GetTouch(index).position))
+				{
+					ShootGUI.bMoveRight = true;
 				}
 			}
 		}
