@@ -32,25 +32,12 @@ public static class Program
 		camera.transform.position = new Vector3(0, 1, 0);
 		camera.AddComponent<TouchControl>();
 
-		var gun = new GameObject("Gun");
-		gun.AddComponent<Animation>();
-		gun.AddComponent<AudioSource>();
-		var shoot = gun.AddComponent<Shoot>();
-		shoot.GunShot = new AudioClip { name = "GunShot" };
-		shoot.Silenced = new AudioClip { name = "Silenced" };
-		shoot.Reloading = new AudioClip { name = "Reloading" };
-		shoot.TargetHit = new AudioClip { name = "TargetHit" };
-		shoot.GunCock = new AudioClip { name = "GunCock" };
-		shoot.ParticlePos = camera;
-		shoot.FireParticle = Particle("FireParticle");
-		shoot.SmokeParticle = Particle("SmokeParticle");
-		shoot.TargetHitParticle = Particle("TargetHitParticle");
-		gun.AddComponent<ShootingAttachments>();
-		gun.AddComponent<GunParticles>();
-		foreach (var part in GunParts)
-			new GameObject(part).transform.parent = gun.transform;
-		Add<ParticleEmitter>("GunSmoke").transform.parent = gun.transform;
-		Scene.TakeOut(gun);
+		var fire = Particle("FireParticle");
+		var smoke = Particle("SmokeParticle");
+		var targetHit = Particle("TargetHitParticle");
+		var guns = new Transform[5];
+		for (int i = 0; i < guns.Length; i++)
+			guns[i] = Gun("Gun" + i, camera, fire, smoke, targetHit);
 
 		var target10 = Target("Target10", 0, 4, 20, null);
 		var move10 = target10.gameObject.AddComponent<MoveTarget>();
@@ -73,7 +60,7 @@ public static class Program
 		UnityEngine.Object.Instantiate(initial, initial.position, initial.rotation);
 
 		var gui = new GameObject("GUI").AddComponent<ShootGUI>();
-		gui.Guns = Enumerable.Repeat(gun.transform, 5).ToArray();
+		gui.Guns = guns;
 		gui.Target10 = target10;
 		gui.Target20 = target20;
 		gui.InitialTargets = initial;
@@ -92,6 +79,31 @@ public static class Program
 	}
 
 	static T Add<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
+
+	// A gun prefab: shots leave from the camera's view.
+	static Transform Gun(string name, GameObject camera, Transform fire, Transform smoke, Transform targetHit)
+	{
+		var gun = new GameObject(name);
+		gun.AddComponent<Animation>();
+		gun.AddComponent<AudioSource>();
+		var shoot = gun.AddComponent<Shoot>();
+		shoot.GunShot = new AudioClip { name = "GunShot" };
+		shoot.Silenced = new AudioClip { name = "Silenced" };
+		shoot.Reloading = new AudioClip { name = "Reloading" };
+		shoot.TargetHit = new AudioClip { name = "TargetHit" };
+		shoot.GunCock = new AudioClip { name = "GunCock" };
+		shoot.ParticlePos = camera;
+		shoot.FireParticle = fire;
+		shoot.SmokeParticle = smoke;
+		shoot.TargetHitParticle = targetHit;
+		gun.AddComponent<ShootingAttachments>();
+		gun.AddComponent<GunParticles>();
+		foreach (var part in GunParts)
+			new GameObject(part).transform.parent = gun.transform;
+		Add<ParticleEmitter>("GunSmoke").transform.parent = gun.transform;
+		Scene.TakeOut(gun);
+		return gun.transform;
+	}
 
 	static Transform Particle(string name)
 	{
@@ -147,7 +159,8 @@ public static class Program
 		var gui = Build(args);
 		Scene.Start();
 		var shown = GunParts.Where(part => GameObject.Find(part)).ToArray();
-		Console.WriteLine("Gun parts shown: " + (shown.Length > 0 ? string.Join(" ", shown) : "none"));
+		var gun = gui.Guns.Select(prefab => prefab.gameObject.name).First(name => GameObject.Find(name));
+		Console.WriteLine(gun + " in the scene; its parts shown: " + (shown.Length > 0 ? string.Join(" ", shown) : "none"));
 		var view = GameObject.Find("Main Camera").transform;
 		for (string line; (line = Console.ReadLine()) != null;)
 		{
