@@ -160,7 +160,9 @@ public static class Program
 		Scene.Start();
 		var shown = GunParts.Where(part => GameObject.Find(part)).ToArray();
 		var gun = gui.Guns.Select(prefab => prefab.gameObject.name).First(name => GameObject.Find(name));
-		Console.WriteLine(gun + " in the scene; its parts shown: " + (shown.Length > 0 ? string.Join(" ", shown) : "none"));
+		var emitter = (ParticleEmitter)GameObject.Find("GunSmoke").GetComponent(typeof(ParticleEmitter));
+		Console.WriteLine(gun + " in the scene; its parts shown: " + (shown.Length > 0 ? string.Join(" ", shown) : "none")
+			+ $"; its particles {(emitter.emit ? "emitting" : "stopped")}; Ammo text at ({gui.Ammo.pixelOffset.x:F1}, {gui.Ammo.pixelOffset.y:F1})");
 		var view = GameObject.Find("Main Camera").transform;
 		for (string line; (line = Console.ReadLine()) != null;)
 		{
