@@ -156,10 +156,10 @@ public class Shoot : UnityEngine.MonoBehaviour
 					}
 				}
 			}
-			if (ShootGUI.bTouchedFire && !this.bReloading)
+			if (ShootGUI.bTouchedFire && !this.bReloading || this.bTouchShot)
 			{
-				this.bShooting = true;
-				if (UnityEngine.Physics.Raycast(this.ParticlePos.transform.position, this.ParticlePos.transform.forward, out this.hit, (float)100))
+				this.bShooting = ShootGUI.bTouchedFire && !this.bReloading;
+				if (this.bTouchShot && UnityEngine.Physics.Raycast(this.ParticlePos.transform.position, this.ParticlePos.transform.forward, out this.hit, (float)100))
 				{
 					UnityEngine.Debug.DrawLine(this.ParticlePos.transform.position, this.hit.point, UnityEngine.Color.red);
 					UnityEngine.Object.Instantiate(this.TargetHitParticle, this.hit.transform.position, this.hit.transform.rotation);
@@ -197,6 +197,7 @@ public class Shoot : UnityEngine.MonoBehaviour
 						}
 					}
 				}
+				this.bTouchShot = false;
 			}
 			else
 			{

@@ -84,6 +84,7 @@ public class JobTests
 		Assert.Equal(1, Played("GunShot"));
 		Assert.Equal("Ammo: 9 / 10", gui.Ammo.text);
 		Assert.True(GameObject.Find("FireParticle") && GameObject.Find("SmokeParticle"));
+		Assert.Equal(("Score: 10", 1), (gui.Score.text, Played("TargetHit")));
 	}
 
 	[Fact]
@@ -136,12 +137,17 @@ public class JobTests
 		Run(1, FireButton);
 		Run(5);
 		Assert.Equal("Score: 35", gui.Score.text);
+		Build();
+		Time.deltaTime = 0.02f;
+		Run(3, FireButton);
+		Assert.Equal("Score: 0", gui.Score.text);
 	}
 
 	[Fact]
 	public void MissScoresNothingAndLowersAccuracy()
 	{
 		Run(1, FireButton);
+		Run(1);
 		Run(5, keys: KeyCode.D);
 		Run(1, FireButton);
 		Run(5);
