@@ -176,7 +176,7 @@ public static class Program
 				Scene.Frame(keys, touch, click);
 			if (Application.loadedLevel >= 0)
 			{
-				Console.WriteLine($"Level {Application.loadedLevel} asked for (the weapon menu): its scene is not part of this program.");
+				Console.WriteLine($"Level {Application.loadedLevel} asked for (the weapon menu): its scene is not part of this program. High Score saved: {PlayerPrefs.GetInt("HighScore")}");
 				return;
 			}
 			Console.WriteLine(string.Join(" | ", gui.TheTime.text, gui.Score.text, gui.Ammo.text, gui.HighScore.text, gui.Accuracy.text));

@@ -297,6 +297,10 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 		UnityEngine.GUI.skin = this.WhatSkin;
 		if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width - UnityEngine.Screen.width / 6, (float)0, UnityEngine.Screen.width / 6, UnityEngine.Screen.height / 14), string.Empty, "MainMenu"))
 		{
+			if (ShootGUI.bGameOver && ShootGUI.PlayerScore > UnityEngine.PlayerPrefs.GetInt("HighScore"))
+			{
+				UnityEngine.PlayerPrefs.SetInt("HighScore", ShootGUI.PlayerScore);
+			}
 			UnityEngine.Application.LoadLevel(0);
 		}
 		if (ShootGUI.bGameOver && UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - UnityEngine.Screen.width / 3 / 2, UnityEngine.Screen.height / 2 - UnityEngine.Screen.height / 10 / 2, UnityEngine.Screen.width / 3, UnityEngine.Screen.height / 10), string.Empty, "NewGame"))

@@ -209,8 +209,14 @@ public class JobTests
 	[Fact]
 	public void MainMenuLoadsLevelZero()
 	{
+		Run(2, FireButton);
 		Run(1, click: new Vector2(900, 20));
-		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal((0, 0), (Application.loadedLevel, PlayerPrefs.GetInt("HighScore")));
+		Build();
+		Run(1, FireButton);
+		Run(301);
+		Run(1, click: new Vector2(900, 20));
+		Assert.Equal(10, PlayerPrefs.GetInt("HighScore"));
 	}
 
 	[Fact]
