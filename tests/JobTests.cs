@@ -9,7 +9,7 @@ using Xunit;
 // Each test plays the example's scene through the stand-in's frame loop; Program.Build resets the scene and statics.
 public class JobTests
 {
-	static readonly Vector2 FireButton = new Vector2(900, 100), NewGame = new Vector2(500, 380);
+	static readonly Vector2 FireButton = new Vector2(900, 100), NewGame = new Vector2(500, 380), MainMenu = new Vector2(900, 20);
 	readonly StringWriter sounds = new StringWriter();
 	ShootGUI gui;
 
@@ -210,12 +210,12 @@ public class JobTests
 	public void MainMenuLoadsLevelZero()
 	{
 		Run(2, FireButton);
-		Run(1, click: new Vector2(900, 20));
+		Run(1, click: MainMenu);
 		Assert.Equal((0, 0), (Application.loadedLevel, PlayerPrefs.GetInt("HighScore")));
 		Build();
 		Run(1, FireButton);
 		Run(301);
-		Run(1, click: new Vector2(900, 20));
+		Run(1, click: MainMenu);
 		Assert.Equal(10, PlayerPrefs.GetInt("HighScore"));
 	}
 
