@@ -92,8 +92,8 @@ public class Shoot : UnityEngine.MonoBehaviour
 							this.audio.pitch = UnityEngine.Random.Range(0.75f, 1.25f);
 							this.audio.PlayOneShot(this.GunShot);
 						}
-						Shoot.TotalShotsFired += (float)1;
-						this.SingleShotTimer = (float)0;
+						Shoot.TotalShotsFired += 1;
+						this.SingleShotTimer = 0;
 						Shoot.ShotCount++;
 						this.bTouchShot = true;
 						this.ShootParticle = UnityEngine.Object.Instantiate(this.FireParticle, this.ParticlePos.transform.position, this.ParticlePos.transform.rotation) as UnityEngine.Transform;
@@ -102,7 +102,7 @@ public class Shoot : UnityEngine.MonoBehaviour
 						this.animation.Play("Single_Shot");
 						if (Shoot.ShotsHit > 0 && Shoot.TotalShotsFired > 0)
 						{
-							Shoot.Accuracy = (int)((float)Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
+							Shoot.Accuracy = (int)(Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
 						}
 					}
 				}
@@ -120,8 +120,8 @@ public class Shoot : UnityEngine.MonoBehaviour
 							this.audio.pitch = UnityEngine.Random.Range(0.75f, 1.25f);
 							this.audio.PlayOneShot(this.GunShot);
 						}
-						Shoot.TotalShotsFired += (float)1;
-						this.SingleShotTimer = (float)0;
+						Shoot.TotalShotsFired += 1;
+						this.SingleShotTimer = 0;
 						Shoot.ShotCount++;
 						this.bTouchShot = true;
 						this.ShootParticle = UnityEngine.Object.Instantiate(this.FireParticle, this.ParticlePos.transform.position, this.ParticlePos.transform.rotation) as UnityEngine.Transform;
@@ -130,7 +130,7 @@ public class Shoot : UnityEngine.MonoBehaviour
 						this.animation.Play("Single_Shot");
 						if (Shoot.ShotsHit > 0 && Shoot.TotalShotsFired > 0)
 						{
-							Shoot.Accuracy = (int)((float)Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
+							Shoot.Accuracy = (int)(Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
 						}
 					}
 				}
@@ -148,7 +148,7 @@ public class Shoot : UnityEngine.MonoBehaviour
 				if (this.ReloadTimer >= this.ReloadDuration + 0.7f)
 				{
 					Shoot.ShotCount = 0;
-					this.ReloadTimer = (float)0;
+					this.ReloadTimer = 0;
 					this.bReloading = false;
 					if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.A))
 					{
@@ -159,7 +159,7 @@ public class Shoot : UnityEngine.MonoBehaviour
 			if (ShootGUI.bTouchedFire && !this.bReloading || this.bTouchShot)
 			{
 				this.bShooting = ShootGUI.bTouchedFire && !this.bReloading;
-				if (this.bTouchShot && UnityEngine.Physics.Raycast(this.ParticlePos.transform.position, this.ParticlePos.transform.forward, out this.hit, (float)100))
+				if (this.bTouchShot && UnityEngine.Physics.Raycast(this.ParticlePos.transform.position, this.ParticlePos.transform.forward, out this.hit, 100))
 				{
 					UnityEngine.Debug.DrawLine(this.ParticlePos.transform.position, this.hit.point, UnityEngine.Color.red);
 					UnityEngine.Object.Instantiate(this.TargetHitParticle, this.hit.transform.position, this.hit.transform.rotation);
@@ -171,7 +171,7 @@ public class Shoot : UnityEngine.MonoBehaviour
 						Shoot.ShotsHit++;
 						if (Shoot.ShotsHit > 0 && Shoot.TotalShotsFired > 0)
 						{
-							Shoot.Accuracy = (int)((float)Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
+							Shoot.Accuracy = (int)(Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
 						}
 					}
 					if (this.hit.transform.gameObject.tag == "Target10")
@@ -182,7 +182,7 @@ public class Shoot : UnityEngine.MonoBehaviour
 						Shoot.ShotsHit++;
 						if (Shoot.ShotsHit > 0 && Shoot.TotalShotsFired > 0)
 						{
-							Shoot.Accuracy = (int)((float)Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
+							Shoot.Accuracy = (int)(Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
 						}
 					}
 					if (this.hit.transform.gameObject.tag == "Target20")
@@ -193,7 +193,7 @@ public class Shoot : UnityEngine.MonoBehaviour
 						Shoot.ShotsHit++;
 						if (Shoot.ShotsHit > 0 && Shoot.TotalShotsFired > 0)
 						{
-							Shoot.Accuracy = (int)((float)Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
+							Shoot.Accuracy = (int)(Shoot.ShotsHit / Shoot.TotalShotsFired * 100);
 						}
 					}
 				}
@@ -278,7 +278,7 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 		this.GameTimer = 30;
 		ShootGUI.bGameOver = false;
 		PlayerScore = 0;
-		Shoot.TotalShotsFired = (float)0;
+		Shoot.TotalShotsFired = 0;
 		Shoot.ShotsHit = 0;
 		Shoot.Accuracy = 0;
 		Shoot.ShotCount = 0;
@@ -295,7 +295,7 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 	public virtual void OnGUI()
 	{
 		UnityEngine.GUI.skin = this.WhatSkin;
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width - UnityEngine.Screen.width / 6, (float)0, UnityEngine.Screen.width / 6, UnityEngine.Screen.height / 14), string.Empty, "MainMenu"))
+		if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width - UnityEngine.Screen.width / 6, 0, UnityEngine.Screen.width / 6, UnityEngine.Screen.height / 14), string.Empty, "MainMenu"))
 		{
 			if (ShootGUI.bGameOver && ShootGUI.PlayerScore > UnityEngine.PlayerPrefs.GetInt("HighScore"))
 			{
@@ -334,7 +334,7 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 				UnityEngine.PlayerPrefs.SetInt("HighScore", ShootGUI.PlayerScore);
 			}
 			ShootGUI.PlayerScore = 0;
-			Shoot.TotalShotsFired = (float)0;
+			Shoot.TotalShotsFired = 0;
 			Shoot.ShotsHit = 0;
 			Shoot.Accuracy = 0;
 			Shoot.ShotCount = 0;
@@ -348,7 +348,7 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 			this.TimeTracker += UnityEngine.Time.deltaTime;
 			if (this.TimeTracker >= 1f)
 			{
-				this.TimeTracker = (float)0;
+				this.TimeTracker = 0;
 				this.GameTimer--;
 			}
 		}
@@ -369,13 +369,13 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 				int targetType = UnityEngine.Random.Range(0, 2);
 				if (targetType == 0)
 				{
-					UnityEngine.Object.Instantiate(this.Target10, new UnityEngine.Vector3(UnityEngine.Random.Range((float)-7, (float)7), this.Target10.position.y, this.Target10.position.z), this.Target10.rotation);
+					UnityEngine.Object.Instantiate(this.Target10, new UnityEngine.Vector3(UnityEngine.Random.Range(-7f, 7f), this.Target10.position.y, this.Target10.position.z), this.Target10.rotation);
 				}
 				else
 				{
-					UnityEngine.Object.Instantiate(this.Target20, new UnityEngine.Vector3(UnityEngine.Random.Range((float)-39, (float)-16), this.Target20.position.y, this.Target20.position.z), this.Target20.rotation);
+					UnityEngine.Object.Instantiate(this.Target20, new UnityEngine.Vector3(UnityEngine.Random.Range(-39f, -16f), this.Target20.position.y, this.Target20.position.z), this.Target20.rotation);
 				}
-				this.fTimer = (float)0;
+				this.fTimer = 0;
 			}
 		}
 		ShootGUI.bTouchedFire = false;
