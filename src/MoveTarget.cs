@@ -79,8 +79,4 @@ public class MoveTarget : UnityEngine.MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -16,8 +16,4 @@ public class ReizeGUI : UnityEngine.MonoBehaviour
 	public virtual void Update()
 	{
 	}
-
-	public virtual void Main()
-	{
-	}
 }

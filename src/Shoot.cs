@@ -43,10 +43,6 @@ public class Shoot : UnityEngine.MonoBehaviour
 		this.ReloadDuration = 1.1f;
 	}
 
-	static Shoot()
-	{
-	}
-
 	public virtual void Start()
 	{
 		if (this.gameObject.GetComponent(typeof(UnityEngine.Animation)))
@@ -206,10 +202,6 @@ public class Shoot : UnityEngine.MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }
 [Serializable]
 public class ShootGUI : UnityEngine.MonoBehaviour
@@ -248,10 +240,6 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 	{
 		this.GameTimer = 30;
 		this.NoniPad = 1f;
-	}
-
-	static ShootGUI()
-	{
 	}
 
 	public virtual void Start()
@@ -402,9 +390,5 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

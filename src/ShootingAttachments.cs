@@ -2,10 +2,6 @@ using System;
 [Serializable]
 public class ShootingAttachments : UnityEngine.MonoBehaviour
 {
-	public ShootingAttachments()
-	{
-	}
-
 	public virtual void Start()
 	{
 		UnityEngine.GameObject.Find("Acog1").active = WhatAttachments.Acog1;
@@ -27,10 +23,6 @@ public class ShootingAttachments : UnityEngine.MonoBehaviour
 	}
 
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }
