@@ -294,26 +294,17 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 		if (ShootGUI.bGameOver && UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - UnityEngine.Screen.width / 3 / 2, UnityEngine.Screen.height / 2 - UnityEngine.Screen.height / 10 / 2, UnityEngine.Screen.width / 3, UnityEngine.Screen.height / 10), string.Empty, "NewGame"))
 		{
 			ShootGUI.bGameOver = false;
-			int index = 0;
-			UnityEngine.GameObject[] gameObjectsWithTag = UnityEngine.GameObject.FindGameObjectsWithTag("Target5");
-			int length;
-			for (length = gameObjectsWithTag.Length; index < length; index++)
+			foreach (UnityEngine.GameObject target in UnityEngine.GameObject.FindGameObjectsWithTag("Target5"))
 			{
-				UnityEngine.Object.Destroy(gameObjectsWithTag[index]);
+				UnityEngine.Object.Destroy(target);
 			}
-			int index2 = 0;
-			UnityEngine.GameObject[] gameObjectsWithTag2 = UnityEngine.GameObject.FindGameObjectsWithTag("Target10");
-			int length2;
-			for (length2 = gameObjectsWithTag2.Length; index2 < length2; index2++)
+			foreach (UnityEngine.GameObject target in UnityEngine.GameObject.FindGameObjectsWithTag("Target10"))
 			{
-				UnityEngine.Object.Destroy(gameObjectsWithTag2[index2]);
+				UnityEngine.Object.Destroy(target);
 			}
-			int index3 = 0;
-			UnityEngine.GameObject[] gameObjectsWithTag3 = UnityEngine.GameObject.FindGameObjectsWithTag("Target20");
-			int length3;
-			for (length3 = gameObjectsWithTag3.Length; index3 < length3; index3++)
+			foreach (UnityEngine.GameObject target in UnityEngine.GameObject.FindGameObjectsWithTag("Target20"))
 			{
-				UnityEngine.Object.Destroy(gameObjectsWithTag3[index3]);
+				UnityEngine.Object.Destroy(target);
 			}
 			UnityEngine.Object.Instantiate(this.InitialTargets, this.InitialTargets.position, this.InitialTargets.rotation);
 			this.GameTimer = 30;
@@ -369,9 +360,7 @@ public class ShootGUI : UnityEngine.MonoBehaviour
 		ShootGUI.bTouchedFire = false;
 		ShootGUI.bMoveLeft = false;
 		ShootGUI.bMoveRight = false;
-		int index = 0;
-		int touchCount;
-		for (touchCount = UnityEngine.Input.touchCount; index < touchCount; index++)
+		for (int index = 0; index < UnityEngine.Input.touchCount; index++)
 		{
 			UnityEngine.TouchPhase phase = UnityEngine.Input.GetTouch(index).phase;
 			if (phase == UnityEngine.TouchPhase.Began || phase == UnityEngine.TouchPhase.Moved || phase == UnityEngine.TouchPhase.Stationary)
