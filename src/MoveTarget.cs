@@ -39,16 +39,14 @@ public class MoveTarget : UnityEngine.MonoBehaviour
 				}
 				if (!this.SwitchDirectionX)
 				{
-					float newX = this.transform.position.x + this.MoveSpeedX * UnityEngine.Time.deltaTime;
 					UnityEngine.Vector3 position = this.transform.position;
-					position.x = newX;
+					position.x += this.MoveSpeedX * UnityEngine.Time.deltaTime;
 					this.transform.position = position;
 				}
 				else
 				{
-					float newX = this.transform.position.x - this.MoveSpeedX * UnityEngine.Time.deltaTime;
 					UnityEngine.Vector3 position = this.transform.position;
-					position.x = newX;
+					position.x -= this.MoveSpeedX * UnityEngine.Time.deltaTime;
 					this.transform.position = position;
 				}
 			}
@@ -64,16 +62,14 @@ public class MoveTarget : UnityEngine.MonoBehaviour
 				}
 				if (!this.SwitchDirectionY)
 				{
-					float newY = this.transform.position.y + this.MoveSpeedY * UnityEngine.Time.deltaTime;
 					UnityEngine.Vector3 position = this.transform.position;
-					position.y = newY;
+					position.y += this.MoveSpeedY * UnityEngine.Time.deltaTime;
 					this.transform.position = position;
 				}
 				else
 				{
-					float newY = this.transform.position.y - this.MoveSpeedY * UnityEngine.Time.deltaTime;
 					UnityEngine.Vector3 position = this.transform.position;
-					position.y = newY;
+					position.y -= this.MoveSpeedY * UnityEngine.Time.deltaTime;
 					this.transform.position = position;
 				}
 			}
