@@ -6,7 +6,7 @@ public class TouchControl : MonoBehaviour {
 	private float LeftRight;
 	
 
-	///StarT is called before the first frame update 
+	// Start is called before the first frame update
 	public void Start () {
 
 	}
